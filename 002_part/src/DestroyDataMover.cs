@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Removes any DataMover still alive, so a new game starts without the previous match data.
+/// </summary>
+public class DestroyDataMover : MonoBehaviour
+{
+	public void Start()
+	{
+		DataMover oldDataMover = null; 
+		oldDataMover = (DataMover)FindObjectOfType(typeof(DataMover));
+		if (null != oldDataMover)
+			oldDataMover.Destroy();
+	}
+}
