@@ -32,7 +32,7 @@ public class GameController : MonoBehaviour
 
     public Material[] carMaterials;
     public ParticleSystem endEffect;
-    private TextMesh toDoText;
+    public TextMesh toDoText;
 
     public AudioClip cambioTurnoSound;
 	public AudioClip ganadorSound;
