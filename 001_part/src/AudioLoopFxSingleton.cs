@@ -83,23 +83,25 @@ public class AudioLoopFxSingleton : MonoBehaviour {
             yield return new WaitForEndOfFrame();
         }
         
-        // Snaps to the exact target, even when the loop ended early because a stop flipped the
-        // flag.
-        aSources[index].volume = aVolumes[index];
+        // Snaps to the exact target, unless a stop flipped the flag and its fade-out goes on from here.
+        if (isCoroutines[index])
+            aSources[index].volume = aVolumes[index];
     }
 
     public IEnumerator FadeOutChannel(int index)
     {
         
-        // If SetClip runs again during the fade, the loop ends early, but the clip is still
-        // cleared below, which also clears the new clip.
+        // If SetClip runs again during the fade, the loop ends early and the new clip is left
+        // playing.
         while (!isCoroutines[index] && aSources[index].volume>0)
         {
             aSources[index].volume -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        aSources[index].clip = null;
-        aSources[index].Stop();
+        if (!isCoroutines[index]) {
+            aSources[index].clip = null;
+            aSources[index].Stop();
+        }
     }
     /// <summary>
     /// Pause the channel

@@ -83,22 +83,25 @@ public class AudioMusicSingleton : MonoBehaviour {
             yield return new WaitForEndOfFrame();
         }
         
-        // Also runs after an early exit, so the volume jumps straight to the target.
-        aSources[index].volume = aVolumes[index];
+        // Skipped after an early exit, so a fade-out starts from the volume reached.
+        if (isCoroutines[index])
+            aSources[index].volume = aVolumes[index];
     }
 
     public IEnumerator FadeOutChannel(int index)
     {
         
-        // Fades down one unit per second; a SetClip during the fade ends the loop, and the clip is
-        // still cleared.
+        // Fades down one unit per second; a SetClip during the fade ends the loop and keeps its
+        // clip.
         while (!isCoroutines[index] && aSources[index].volume>0)
         {
             aSources[index].volume -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        aSources[index].clip = null;
-        aSources[index].Stop();
+        if (!isCoroutines[index]) {
+            aSources[index].clip = null;
+            aSources[index].Stop();
+        }
     }
 
     public void PauseChannel(int index) {

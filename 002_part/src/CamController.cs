@@ -68,6 +68,19 @@ public class CamController : MonoBehaviour {
 	// Update is called once per frame
 	public virtual void  Update () {
 
+		if(isMoving){
+			// Each frame covers its share of what is left over the time left, so the limits and the
+			// size reach the stored values together when moveLife reaches moveTime.
+			moveLife += Time.deltaTime;
+			float k = moveLife >= moveTime ? 1 : Time.deltaTime / (moveTime - moveLife + Time.deltaTime);
+			camLimitLeft = Mathf.Lerp(camLimitLeft, tempCamLimitLeft, k);
+			camLimitRight = Mathf.Lerp(camLimitRight, tempCamLimitRight, k);
+			camLimitUp = Mathf.Lerp(camLimitUp, tempCamLimitUp, k);
+			camLimitDown = Mathf.Lerp(camLimitDown, tempCamLimitDown, k);
+			Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, tempCamSize, k);
+			isMoving = moveLife < moveTime;
+		}
+
 		if(!target)
 			return;
 
@@ -183,8 +196,7 @@ public class CamController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only stores the target limits and size and starts a move timer; this class never reads these
-	/// values back.
+	/// Stores the target limits and size; Update brings the camera to them over timeToObj seconds.
 	/// </summary>
 	public virtual void ChangeCamera(float newSize, float newLimitLeft, float newLimitRight, float newLimitDown, float newLimitUp, float timeToObj){
 
@@ -199,8 +211,8 @@ public class CamController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Queues the limits and size saved in Start; those are zero unless Start ran with a target
-	/// set.
+	/// Brings back, like ChangeCamera, the limits and size saved in Start; those are zero unless
+	/// Start ran with a target set.
 	/// </summary>
 	public virtual void RestoreCamera(float timeToObj){
 

@@ -120,7 +120,7 @@ public class GameController : MonoBehaviour
         else if(weatherStatus == 1 && actPlayer.playerCell > 80)
         {
             weatherStatus = 3;
-            weatherObj.SendMessage("SetCurrentWeather", 2);
+            weatherObj.SendMessage("SetCurrentWeather", 3);
         }
     }
 	
@@ -236,9 +236,9 @@ public class GameController : MonoBehaviour
                     }else
                     {
                         // Random.Range with int bounds excludes the upper bound, so each die is 1
-                        // to 5 and a normal roll sums 2 to 10.
-                        rand_1 = Random.Range(1, 6);
-                        rand_2 = Random.Range(1, 6);
+                        // to 6 and a normal roll sums 2 to 12.
+                        rand_1 = Random.Range(1, 7);
+                        rand_2 = Random.Range(1, 7);
                     }
                     
                     ( (Dice)GameObject.Find("dados").GetComponent(typeof(Dice)) ).SetDice(rand_1, rand_2);
@@ -417,7 +417,7 @@ public class GameController : MonoBehaviour
 
                 //Select who will the camera follow
 
-                if(i == 0)
+                if(i == turno)
                 {
                     ( (CamController)Camera.main.GetComponent(typeof(CamController)) ).target = ob.transform;
                     actPlayer = (PlayerController)ob.GetComponent(typeof(PlayerController));
