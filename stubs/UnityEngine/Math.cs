@@ -198,7 +198,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random generator = new System.Random();
+        static System.Random generator = new System.Random();
+        public static int seed { set { generator = new System.Random(value); } }
         /// <summary>min to max - 1.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
         /// <summary>min to max, both included.</summary>
