@@ -32,13 +32,14 @@ public static class Host
     {
         string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        string name = line.Trim().Substring(words[0].Length).Trim();
         float[] numbers = words.Skip(1).Select(w => { float f; return float.TryParse(w, NumberStyles.Float, Invariant, out f) ? f : float.NaN; }).ToArray();
         switch (words[0])
         {
             case "click":
                 if (words.Length < 2) break;
-                GameObject go = GameObject.Find(words[1]);
-                if (!go || !Camera.main) { Console.WriteLine("No active object " + words[1]); return; }
+                GameObject go = GameObject.Find(name);
+                if (!go || !Camera.main) { Console.WriteLine("No active object " + name); return; }
                 Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
                 Mouse(true);
                 Mouse(false);
@@ -76,7 +77,7 @@ public static class Host
                 return;
             case "show":
                 if (words.Length < 2) break;
-                Console.WriteLine(Show(words[1]));
+                Console.WriteLine(Show(name));
                 return;
         }
         Console.WriteLine("Unknown command: " + line);
