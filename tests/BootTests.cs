@@ -9,6 +9,7 @@ public class BootTests
     [Theory]
     [InlineData("es_ES.UTF-8", 1, "es")]
     [InlineData("eu_ES.UTF-8", 1, "eu")]
+    [InlineData("en_US.UTF-8", 1, "en")]
     [InlineData("C.UTF-8", 5, "")]
     public void LogoMovesOnByItselfToTheSceneItsLanguageImplies(string lang, int scene, string suffix)
     {
