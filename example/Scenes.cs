@@ -177,7 +177,6 @@ public static class Scenes
         camera.transform.localRotation = Quaternion.Euler(90, 0, 0);
         camera.GetComponent<Camera>().orthographicSize = 0.4f;
         CamController cam = camera.AddComponent<CamController>();
-        cam.mustFollow = false;
         cam.camPosOffset = new Vector2(0, 0);
         cam.camLimitLeft = -1.2f;
         cam.camLimitRight = 1.2f;
@@ -237,6 +236,7 @@ public static class Scenes
         start.transform.localScale = new Vector3(0.1f, 0.01f, 0.1f);
         start.AddComponent<MeshRenderer>();
         game.initalPositionMargins = start;
+        cam.target = start.transform;
         game.ficha = Enumerable.Range(0, 16).Select(Piece).ToArray();
 
         for (int i = 0; i < 104; i++)
