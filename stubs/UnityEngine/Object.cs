@@ -37,11 +37,8 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            var map = new Dictionary<Object, Object>();
-            GameObject copy = Engine.Copy(((GameObject)original), map);
-            Engine.RemapFields(map);
-            Engine.Awaken(copy);
-            return copy;
+            Transform t = ((GameObject)original).transform;
+            return Instantiate(original, t.position, t.rotation);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
