@@ -68,7 +68,7 @@ namespace UnityEngine
             building = true;
             try { builder(); }
             finally { building = false; }
-            foreach (var go in objects.ToList()) Awaken(go);
+            foreach (var b in objects.ToList().SelectMany(g => g.GetComponents<MonoBehaviour>())) Awaken(b);
             loadedLevel = index;
             if (levelLoaded != null) levelLoaded(index);
         }
@@ -123,8 +123,9 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours()
         {
-            foreach (var go in Live()) Awaken(go);
-            return Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+            var behaviours = Live().SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+            foreach (var b in behaviours) Awaken(b);
+            return behaviours.Where(b => b.enabled).ToList();
         }
 
         static bool Alive(MonoBehaviour b) { return b && b.gameObject && !b.gameObject.inPrefab; }
