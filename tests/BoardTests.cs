@@ -189,26 +189,30 @@ public class BoardTests
         Host.Wait(2);
         Dismiss(0.1f);
         Assert.Equal(2, Engine.loadedLevel);
+        Host.Run("click Map1");
+        Host.Frames(1);
+        Assert.Equal(4, Engine.loadedLevel);
+        Assert.True(GameObject.Find("ficha_2(Clone)") && GameObject.Find("ficha_5(Clone)"));
     }
 
     [Fact]
-    public void ResumedGameRestoresTurnAndCells()
+    public void GameSavedAndResumedWithThePlayersPickedAgainKeepsEachPieceItsCellAndTurn()
     {
         Board("es", 2, 5, 9);
-        DataMover.dataMover.ChangeTurn(1);
-        DataMover.dataMover.positions = new[] { 3, 12, 7 };
-        Engine.LoadLevel(4);
-        Host.Frames(1);
+        Roll();
+        Dismiss();
+        Host.Run("send Tablero SaveAndExit");
+        foreach (var name in new[] { "char_2", "char_5", "char_9", "OK" }) Host.Run("click " + name);
+        Host.Wait(1.2f);
         g = GameObject.Find("Tablero").GetComponent<GameController>();
-        Near(Pos("casilla_3"), Pos("ficha_2(Clone)"));
-        Near(Pos("casilla_12"), Pos("ficha_5(Clone)"));
-        Near(Pos("casilla_7"), Pos("ficha_9(Clone)"));
+        Near(Pos("casilla_5"), Pos("ficha_2(Clone)"));
+        Near(Pos("casilla_0"), Pos("ficha_5(Clone)"));
         Assert.Equal(5, g.actPlayer.playerID);
         Assert.Same(g.actPlayer.transform, Camera.main.GetComponent<CamController>().target);
         Host.Wait(12.5f);
         Roll();
-        Near(Pos("casilla_17"), Pos("ficha_5(Clone)"));
-        Assert.Equal(new[] { 3, 17, 7 }, DataMover.dataMover.positions);
+        Assert.Equal(6, GameObject.Find("ficha_5(Clone)").GetComponent<PlayerController>().playerCell);
+        Assert.Equal(new[] { 5, 6, 0 }, DataMover.dataMover.positions);
     }
 
     [Fact]

@@ -399,8 +399,8 @@ public class GameController : MonoBehaviour
 
         int _playerSkin1 = -1;
         GameObject ob = null;
-        // A stored GameRunning flag resumes the saved game: turn, player count and cells come from
-        // DataMover instead of GameData.
+        // A stored GameRunning flag resumes the saved game: turn, player count, pieces and cells
+        // come from DataMover instead of GameData.
         if(PlayerPrefs.GetInt("GameRunning") > 0)
         {
             Debug.Log("GAME CONTINUE");
@@ -409,9 +409,8 @@ public class GameController : MonoBehaviour
             players = dataMover.GetPlayerAmount();
             for(int i = 0; i < players; i++)
             {
-                // playerIds entries index both the ficha prefabs and the player ids in the players
-                // XML.
-                _playerSkin1 = GameData.playerIds[i];
+                // The saved ids index both the ficha prefabs and the player ids in the players XML.
+                _playerSkin1 = dataMover.GetPlayerId(i);
                 ob = (GameObject)Instantiate( ficha[_playerSkin1], this.transform.position, this.transform.rotation );
                 ((PlayerController)ob.GetComponent(typeof(PlayerController))).playerName = getPlayerNameFromXML( _playerSkin1 );
 
