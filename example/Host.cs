@@ -110,6 +110,10 @@ public static class Host
         if (text) line += ", text \"" + text.text + "\"";
         else if (renderer is SpriteRenderer && ((SpriteRenderer)renderer).sprite) line += ", sprite " + ((SpriteRenderer)renderer).sprite.name;
         if (renderer) line += ", colour " + renderer.material.color + (renderer.enabled ? "" : ", hidden");
+        AudioSource[] channels = go.GetComponents<AudioSource>();
+        for (int i = 0; i < channels.Length; i++)
+            line += ", channel " + i + ": " + (channels[i].clip ? channels[i].clip.name : "no clip")
+                + (channels[i].isPlaying ? " playing" : " stopped") + " at volume " + channels[i].volume.ToString("0.##", Invariant);
         return line;
     }
 }

@@ -9,6 +9,9 @@ public static class Scenes
 {
     public const float BoardCameraX = -0.8848206f;
 
+    /// <summary>One music asset for the menu and the board, so the music goes on across them.</summary>
+    static readonly AudioClip MusicClip = Blank("music");
+
     public static void Register()
     {
         Engine.RegisterScene(0, Logo);
@@ -75,7 +78,7 @@ public static class Scenes
     static void Music()
     {
         AudioMusicManager music = Make("Music").AddComponent<AudioMusicManager>();
-        music.audioClips = new[] { Blank("music") };
+        music.audioClips = new[] { MusicClip };
         music.volumes = new[] { 1f };
     }
 
@@ -119,7 +122,7 @@ public static class Scenes
             share.social = i < 3 ? (ShareButton.Social)(i + 1) : ShareButton.Social.None;
             share.url = "https://example.com/game?from=menu&lang=all";
         }
-        Button("Play", -2, 0).AddComponent<SceneLoadButton>().sceneToLoad = 2;
+        Button("Play", -2, 0).AddComponent<SceneLoadButton>().sceneToLoad = 3;
         Button("Start", 2, 0).AddComponent<SceneLoadUpdate>().sceneToLoad = 3;
     }
 

@@ -147,7 +147,7 @@ public class AudioAndScenesTests
     }
 
     [Fact]
-    public void SceneMusicGoesOnAcrossScenesWithTheSameClipAndRestartsWithAnother()
+    public void SceneMusicGoesOnFromTheMenuIntoTheBoardAndRestartsWithAnotherClip()
     {
         Scene(1);
         Host.Wait(1.2f);
@@ -156,8 +156,11 @@ public class AudioAndScenesTests
         var clip = m[0];
         Assert.True(s.isPlaying);
         Assert.Equal(1f, s.volume);
-        Engine.LoadLevel(5);
-        Manager(new[] { clip }, new[] { 1f });
+        PlayerPrefs.SetString("LangSuffix", "es");
+        foreach (var name in new[] { "Play", "char_3", "char_7", "OK" }) { Host.Run("click " + name); Host.Wait(1.2f); }
+        Assert.Equal(4, Engine.loadedLevel);
+        Assert.True(s.isPlaying);
+        Assert.Same(clip, m[0]);
         Assert.Equal(1f, s.volume);
         Manager(new[] { Clip("other") }, new[] { 1f });
         Assert.True(s.volume < 0.1f);
@@ -242,7 +245,7 @@ public class AudioAndScenesTests
         Host.Run("click Play");
         Assert.True(Fade() > a);
         Host.Wait(0.5f);
-        Assert.Equal(2, Engine.loadedLevel);
+        Assert.Equal(3, Engine.loadedLevel);
     }
 
     [Fact]
