@@ -162,6 +162,11 @@ public class AudioAndScenesTests
         Assert.True(s.isPlaying);
         Assert.Same(clip, m[0]);
         Assert.Equal(1f, s.volume);
+        Host.Run("send Music FadeOutAll");
+        Engine.LoadLevel(1);
+        Host.Wait(1.5f);
+        Assert.True(s.isPlaying);
+        Assert.Same(clip, m[0]);
         Manager(new[] { Clip("other") }, new[] { 1f });
         Assert.True(s.volume < 0.1f);
         Assert.Equal("other", m[0].name);

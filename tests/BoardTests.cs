@@ -240,6 +240,11 @@ public class BoardTests
         Assert.Equal(0.3f, t.position.y);
         Host.Run("touch 500 240 -300 0 300 240 300 0");
         Assert.Equal(1f, t.position.y);
+        var free = new GameObject("Free").AddComponent<CamController>();
+        free.CheckCamLimits();
+        float z = free.transform.position.z;
+        free.CheckCamLimits();
+        Assert.Equal(z, free.transform.position.z);
     }
 
     [Fact]

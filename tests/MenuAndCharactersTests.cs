@@ -164,6 +164,7 @@ public class MenuAndCharactersTests
         int k = Array.IndexOf(GameData.playerIds, chosen[0]);
         Assert.InRange(k, 1, 3);
         for (int i = 0; i < 4; i++) Assert.Equal(chosen[i], GameData.playerIds[(i + k) % 4]);
+        Assert.All(GameData.playerIds.Skip(4), id => Assert.Equal(-1, id));
     }
 
     [Fact]

@@ -23,8 +23,8 @@ public class AudioMusicManager : MonoBehaviour {
         int playChannels=(AudioMusicSingleton.Instance.GetNumberOfChannels()>audioClips.Length)?audioClips.Length : AudioMusicSingleton.Instance.GetNumberOfChannels();
         for (int i = 0; i < playChannels; i++){
             // A channel already playing the same clip is left alone, so music continues across
-            // scenes without restarting.
-            if((null==AudioMusicSingleton.Instance[i] || !AudioMusicSingleton.Instance[i].Equals(audioClips[i]))) {
+            // scenes without restarting; one that is fading out gets the clip again.
+            if((null==AudioMusicSingleton.Instance[i] || !AudioMusicSingleton.Instance[i].Equals(audioClips[i]) || AudioMusicSingleton.Instance.IsFadingOut(i))) {
                 AudioMusicSingleton.Instance.SetClip(i, audioClips[i], volumes[i]);
             }
 		}

@@ -30,6 +30,10 @@ public class AudioMusicSingleton : MonoBehaviour {
 	public int GetNumberOfChannels(){
 		return aSources.Length;
 	}
+
+	public bool IsFadingOut(int index){
+		return !isCoroutines[index] && null != aSources[index].clip;
+	}
 	
 	
 	public void SetClip(int index,AudioClip clip, float volume){

@@ -13,8 +13,8 @@ public class CamController : MonoBehaviour {
 
 	public float camLimitLeft = -200;
 	public float camLimitRight = -50;
-	public float camLimitUp = -1000;
-	public float camLimitDown = 145;
+	public float camLimitUp = 145;
+	public float camLimitDown = -1000;
 	public float camLimitZoomUp = 1;
 	public float camLimitZoomDown = 0.3f;
 	private float defaultCamLimitLeft;

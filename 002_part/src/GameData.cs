@@ -120,6 +120,7 @@ public class GameData : MonoBehaviour
 	public void ReorderPlayers()
 	{
 		var ids = new int[maxPlayers];
+		for (var i = 0; i < maxPlayers; i++) ids[i] = -1;
 		var random = Random.Range(0,players);
 		var j = random;
 		for (var i = 0; i < maxPlayers; i++)
@@ -128,7 +129,7 @@ public class GameData : MonoBehaviour
 			j++;
 			if (j >= players) j = 0;
 			// Stops once j wraps back to the start, after exactly players copies; the unfilled
-			// tail of ids keeps its default 0, not -1.
+			// tail of ids stays free (-1).
 			if (j == random)
 			{
 				playerIds = ids;

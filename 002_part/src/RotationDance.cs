@@ -54,6 +54,8 @@ public class RotationDance : MonoBehaviour {
 	}
 
 	public virtual void StartRotating(){
+		// Already swinging: the running chain goes on.
+		if(mustRotate) return;
 		mustRotate = true;
 		RotationRight();
 	}

@@ -52,6 +52,9 @@ public class SceneLoadUpdate : MonoBehaviour
 	}
 	public virtual void DoIt()
 	{
+		// Set once and never cleared, so a held press requests only one fade.
+		if (isWorkging) return;
+		isWorkging = true;
 		// Undoes any pause left at time scale zero before fading.
 		Time.timeScale = 1;
 		(GameObject.Find("Fader").GetComponent(typeof(sceneFade)) as sceneFade).FadeAndLoad(1f,sceneToLoad);

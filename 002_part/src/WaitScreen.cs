@@ -24,7 +24,10 @@ public class WaitScreen : MonoBehaviour
 		// Clicks are ignored for the first timeToAwake seconds; after that autoChange loads
 		// without waiting for one.
 		if(life >= timeToAwake)
-			if(autoChange || Input.GetMouseButtonDown(0))
+			if(autoChange || Input.GetMouseButtonDown(0)) {
 	(GameObject.Find("Fader").GetComponent(typeof(sceneFade)) as sceneFade).FadeAndLoad(1f,nextScene);
+				// Asked once; this screen's updates end here.
+				enabled = false;
+			}
 	}
 }
