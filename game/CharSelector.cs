@@ -24,7 +24,7 @@ public class CharSelector : MonoBehaviour
 			if (!gameData.IsSelected(playerId))
 				gameData.AddPlayer(playerId, GetComponent<SpriteRenderer>().sprite);
 			else 
-				gameData.GetComponent<GameData>().RemovePlayer(playerId);
+				gameData.RemovePlayer(playerId);
 		}
 	}
 	

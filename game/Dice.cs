@@ -20,7 +20,7 @@ public class Dice : MonoBehaviour {
 
 	public virtual void OnMouseDown(){
 		// The roll only starts if GameController on the object named "Tablero" allows it.
-		if(((GameController) GameObject.Find("Tablero").GetComponent(typeof(GameController))).RollDice())
+		if(GameObject.Find("Tablero").GetComponent<GameController>().RollDice())
 			DoADiceRoll();
 	}
 

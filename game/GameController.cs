@@ -91,9 +91,9 @@ public class GameController : MonoBehaviour
         {
         }
         
-        actPlayer = (PlayerController)p.GetComponent(typeof(PlayerController));
+        actPlayer = p.GetComponent<PlayerController>();
 		
-		( (CamController)Camera.main.GetComponent(typeof(CamController)) ).target = p.transform;
+		Camera.main.GetComponent<CamController>().target = p.transform;
 	}
 	
 	public virtual bool IsFirstPass()
@@ -131,7 +131,7 @@ public class GameController : MonoBehaviour
 		if(gameStatus == 0 && !(statusTimer <= rollRespawn))
 		{
             isRolling = true;
-            ( (CamController)GameObject.FindGameObjectsWithTag("MainCamera")[0].GetComponent(typeof(CamController)) ).mustFollow = true;
+            GameObject.FindGameObjectsWithTag("MainCamera")[0].GetComponent<CamController>().mustFollow = true;
 			return true;
 		}
 		return false;
@@ -142,7 +142,7 @@ public class GameController : MonoBehaviour
 		Vector3 init = new Vector3();
 		float life = 0.0f;
 		
-        ((CamController)Camera.main.GetComponent(typeof(CamController))).Lock();
+        Camera.main.GetComponent<CamController>().Lock();
         touchSparks.SetActive(false);
 
         // Dice, close icon and marker are pushed off by 0.3 during the pan and slid back by the
@@ -185,7 +185,7 @@ public class GameController : MonoBehaviour
 
         touchSparks.SetActive(true);
 
-		( (CamController)Camera.main.GetComponent(typeof(CamController)) ).Unlock();
+		Camera.main.GetComponent<CamController>().Unlock();
 	}
 	
 	public virtual void Update()
@@ -241,7 +241,7 @@ public class GameController : MonoBehaviour
                         rand_2 = Random.Range(1, 7);
                     }
                     
-                    ( (Dice)GameObject.Find("dados").GetComponent(typeof(Dice)) ).SetDice(rand_1, rand_2);
+                    GameObject.Find("dados").GetComponent<Dice>().SetDice(rand_1, rand_2);
                     
                     // With more than eight players each die counts double, e.g. 3 and 4 move 14
                     // cells; the x2dice marker is shown under the same condition in StartGame.
@@ -318,8 +318,8 @@ public class GameController : MonoBehaviour
         {
             case 0:
                 ChangeToDoText(" Te toca " + actPlayer.playerName);
-                ((CamController)GameObject.FindGameObjectsWithTag ("MainCamera")[0].GetComponent(typeof(CamController))).mustFollow = false;
-                ((PlayerScorer)GameObject.Find("PlayerScorer").GetComponent(typeof(PlayerScorer))).ChangeImages();
+                GameObject.FindGameObjectsWithTag ("MainCamera")[0].GetComponent<CamController>().mustFollow = false;
+                GameObject.Find("PlayerScorer").GetComponent<PlayerScorer>().ChangeImages();
                 helpTimer = 5.0f;
                 break;
             case 1:
@@ -374,7 +374,7 @@ public class GameController : MonoBehaviour
                 ChangeToDoText( actPlayer.playerName + " ha " + (dataMover.isWinner ? " ganado" : " perdido" )  );
                 break;
             case 8:
-                ( (CamController)GameObject.FindGameObjectsWithTag ("MainCamera")[0].GetComponent(typeof(CamController)) ).mustFollow = true;
+                GameObject.FindGameObjectsWithTag ("MainCamera")[0].GetComponent<CamController>().mustFollow = true;
                 Invoke("ChangeToStatus0", 1);
                 break;
             default: break;
@@ -395,7 +395,7 @@ public class GameController : MonoBehaviour
         
         QuitPenaltyAdvice();
         
-        dataMover = (DataMover)GameObject.Find ("DataMover").GetComponent (typeof(DataMover));
+        dataMover = GameObject.Find ("DataMover").GetComponent<DataMover>();
 
         int _playerSkin1 = -1;
         GameObject ob = null;
@@ -412,17 +412,17 @@ public class GameController : MonoBehaviour
                 // The saved ids index both the ficha prefabs and the player ids in the players XML.
                 _playerSkin1 = dataMover.GetPlayerId(i);
                 ob = (GameObject)Instantiate( ficha[_playerSkin1], this.transform.position, this.transform.rotation );
-                ((PlayerController)ob.GetComponent(typeof(PlayerController))).playerName = getPlayerNameFromXML( _playerSkin1 );
+                ob.GetComponent<PlayerController>().playerName = getPlayerNameFromXML( _playerSkin1 );
 
                 //Select who will the camera follow
 
                 if(i == turno)
                 {
-                    ( (CamController)Camera.main.GetComponent(typeof(CamController)) ).target = ob.transform;
-                    actPlayer = (PlayerController)ob.GetComponent(typeof(PlayerController));
+                    Camera.main.GetComponent<CamController>().target = ob.transform;
+                    actPlayer = ob.GetComponent<PlayerController>();
                 }
-                ((PlayerController)ob.GetComponent(typeof(PlayerController))).SetWantedCasilla( dataMover.GetPlayerCasilla(i), maxCasillas);
-                ((PlayerController)ob.GetComponent(typeof(PlayerController))).Move(true);
+                ob.GetComponent<PlayerController>().SetWantedCasilla( dataMover.GetPlayerCasilla(i), maxCasillas);
+                ob.GetComponent<PlayerController>().Move(true);
                 player[i] = ob;
             }
         }
@@ -441,18 +441,18 @@ public class GameController : MonoBehaviour
 
                 ob = (GameObject)Instantiate( ficha[_playerSkin1], this.transform.position, this.transform.rotation );
 
-                ((PlayerController)ob.GetComponent(typeof(PlayerController))).playerName = getPlayerNameFromXML( _playerSkin1 );
+                ob.GetComponent<PlayerController>().playerName = getPlayerNameFromXML( _playerSkin1 );
                 
                 //Select who will the camera follow
                 
                 if( i == turno)
                 {
-                    ( (CamController)Camera.main.GetComponent(typeof(CamController)) ).target = ob.transform;
-                    actPlayer = (PlayerController)ob.GetComponent(typeof(PlayerController));
+                    Camera.main.GetComponent<CamController>().target = ob.transform;
+                    actPlayer = ob.GetComponent<PlayerController>();
                 }            
                 
-                ((PlayerController)ob.GetComponent(typeof(PlayerController))).SetWantedCasilla( 0, maxCasillas);
-                ((PlayerController)ob.GetComponent(typeof(PlayerController))).PlaceInStart( new Vector2( Random.Range(initalPositionMargins.renderer.bounds.min.x, initalPositionMargins.renderer.bounds.max.x), Random.Range(initalPositionMargins.renderer.bounds.min.z, initalPositionMargins.renderer.bounds.max.z) ) );
+                ob.GetComponent<PlayerController>().SetWantedCasilla( 0, maxCasillas);
+                ob.GetComponent<PlayerController>().PlaceInStart( new Vector2( Random.Range(initalPositionMargins.renderer.bounds.min.x, initalPositionMargins.renderer.bounds.max.x), Random.Range(initalPositionMargins.renderer.bounds.min.z, initalPositionMargins.renderer.bounds.max.z) ) );
                 player[i] = ob;
             }
             // The fresh game is registered with DataMover only after all pieces exist.
@@ -495,7 +495,7 @@ public class GameController : MonoBehaviour
         pentaltyText.SetActive(true);
 		AudioSource penaltyAdviceSound = null;
 		// The penalty sound uses the second AudioSource so it does not cut off the main one.
-		penaltyAdviceSound = (AudioSource)GetComponents(typeof(AudioSource))[1];
+		penaltyAdviceSound = GetComponents<AudioSource>()[1];
 		// The clip restarts if another clip is loaded or nothing is playing; the same clip already
 		// playing is left running.
 		if ( (null != penaltyAdviceSound.clip && !penaltyAdviceSound.clip.Equals(tragar)) || !penaltyAdviceSound.isPlaying ) 
@@ -544,7 +544,7 @@ public class GameController : MonoBehaviour
         }
 
         Casilla casilla = null;
-		casilla = (Casilla)( (Mission)GameObject.FindGameObjectsWithTag("Tablero")[0].GetComponent(typeof(Mission)) ).tablero[ actPlayer.playerCell ];
+		casilla = (Casilla)GameObject.FindGameObjectsWithTag("Tablero")[0].GetComponent<Mission>().tablero[ actPlayer.playerCell ];
 		
 		
         // The card starts above view at y 0.25 and slides down to its visible spot.
@@ -685,7 +685,7 @@ public class GameController : MonoBehaviour
     public virtual void PlaySound(AudioClip sound)
     {
         AudioSource _audioSource = null;
-        _audioSource = (AudioSource)GetComponent(typeof(AudioSource));
+        _audioSource = GetComponent<AudioSource>();
         if ((null != _audioSource.clip && !_audioSource.clip.Equals(sound)) || !_audioSource.isPlaying )
         {
             _audioSource.clip = sound;
@@ -696,7 +696,7 @@ public class GameController : MonoBehaviour
     public virtual void StopSound()
     {
         AudioSource _audioSource = null;
-        _audioSource = (AudioSource)GetComponent(typeof(AudioSource));
+        _audioSource = GetComponent<AudioSource>();
         _audioSource.Stop();
     }
 

@@ -13,10 +13,10 @@ public class SceneLoadButton : MonoBehaviour
 			SpriteRenderer sr = null;
 			// Set once and never cleared, so repeated clicks request only one fade.
 			isWorkging = true;
-			sr = GetComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+			sr = GetComponent<SpriteRenderer>();
 			if (null != sr)
 				sr.material.color = Color.gray;
-			(GameObject.Find("Fader").GetComponent(typeof(sceneFade)) as sceneFade).FadeAndLoad(1f,sceneToLoad);
+			GameObject.Find("Fader").GetComponent<sceneFade>().FadeAndLoad(1f,sceneToLoad);
 		}
 	}
 }
@@ -57,6 +57,6 @@ public class SceneLoadUpdate : MonoBehaviour
 		isWorkging = true;
 		// Undoes any pause left at time scale zero before fading.
 		Time.timeScale = 1;
-		(GameObject.Find("Fader").GetComponent(typeof(sceneFade)) as sceneFade).FadeAndLoad(1f,sceneToLoad);
+		GameObject.Find("Fader").GetComponent<sceneFade>().FadeAndLoad(1f,sceneToLoad);
 	}
 }

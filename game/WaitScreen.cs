@@ -25,7 +25,7 @@ public class WaitScreen : MonoBehaviour
 		// without waiting for one.
 		if(life >= timeToAwake)
 			if(autoChange || Input.GetMouseButtonDown(0)) {
-	(GameObject.Find("Fader").GetComponent(typeof(sceneFade)) as sceneFade).FadeAndLoad(1f,nextScene);
+				GameObject.Find("Fader").GetComponent<sceneFade>().FadeAndLoad(1f,nextScene);
 				// Asked once; this screen's updates end here.
 				enabled = false;
 			}
