@@ -97,8 +97,7 @@ public class DataMover : MonoBehaviour {
 
 	// Obtener el numero de jugadores en una casilla
 	public virtual int GetCellPlayerCount(int cell){
-		int m_count;
-		m_count = 0;
+		int m_count = 0;
 		for(int i=0; i<positions.Length;i++){
 			
 			if(positions[i] == cell)

@@ -7,8 +7,7 @@ public class DestroyDataMover : MonoBehaviour
 {
 	public void Start()
 	{
-		DataMover oldDataMover = null; 
-		oldDataMover = (DataMover)FindObjectOfType(typeof(DataMover));
+		DataMover oldDataMover = (DataMover)FindObjectOfType(typeof(DataMover));
 		if (null != oldDataMover)
 			oldDataMover.Destroy();
 	}

@@ -69,8 +69,6 @@ public class GameController : MonoBehaviour
 
 	public virtual void ChangePlayer()
 	{
-        GameObject p = null;
-
         // Weather is evaluated for the player who just finished, before actPlayer switches.
         SetWeather();
 		
@@ -86,7 +84,7 @@ public class GameController : MonoBehaviour
 
         // The outgoing piece is nudged along z as it loses the turn.
         LeanTween.move( actPlayer.gameObject, actPlayer.transform.position + new Vector3(0f,0f,0.0168f), 0.5f);
-        p = (GameObject)player[turno];
+        GameObject p = (GameObject)player[turno];
         while(null == p)
         {
         }
@@ -139,9 +137,6 @@ public class GameController : MonoBehaviour
 	
 	public virtual IEnumerator CameraTraveling()
 	{
-		Vector3 init = new Vector3();
-		float life = 0.0f;
-		
         Camera.main.GetComponent<CamController>().Lock();
         touchSparks.SetActive(false);
 
@@ -151,8 +146,8 @@ public class GameController : MonoBehaviour
         iconoCerrar.transform.localPosition = new Vector3(iconoCerrar.transform.localPosition.x + 0.3f, iconoCerrar.transform.localPosition.y, iconoCerrar.transform.localPosition.z);
         playerMarker.transform.localPosition = new Vector3(playerMarker.transform.localPosition.x - 0.3f, playerMarker.transform.localPosition.y, playerMarker.transform.localPosition.z);
 
-		init = Camera.main.transform.position;
-		life = 0;
+		Vector3 init = Camera.main.transform.position;
+		float life = 0;
         // Each pan runs until the camera x reaches a fixed scene coordinate; the Slerp fraction
         // life/5 takes about five seconds for the 1.2 unit offset.
         while( !Mathf.Approximately( Camera.main.transform.position.x, 0.3151795f ) )
@@ -493,9 +488,8 @@ public class GameController : MonoBehaviour
 	public virtual void ShowPenaltyAdvice()
 	{
         pentaltyText.SetActive(true);
-		AudioSource penaltyAdviceSound = null;
 		// The penalty sound uses the second AudioSource so it does not cut off the main one.
-		penaltyAdviceSound = GetComponents<AudioSource>()[1];
+		AudioSource penaltyAdviceSound = GetComponents<AudioSource>()[1];
 		// The clip restarts if another clip is loaded or nothing is playing; the same clip already
 		// playing is left running.
 		if ( (null != penaltyAdviceSound.clip && !penaltyAdviceSound.clip.Equals(tragar)) || !penaltyAdviceSound.isPlaying ) 
@@ -543,8 +537,7 @@ public class GameController : MonoBehaviour
             yield break;
         }
 
-        Casilla casilla = null;
-		casilla = (Casilla)GameObject.FindGameObjectsWithTag("Tablero")[0].GetComponent<Mission>().tablero[ actPlayer.playerCell ];
+        Casilla casilla = (Casilla)GameObject.FindGameObjectsWithTag("Tablero")[0].GetComponent<Mission>().tablero[ actPlayer.playerCell ];
 		
 		
         // The card starts above view at y 0.25 and slides down to its visible spot.
@@ -636,8 +629,7 @@ public class GameController : MonoBehaviour
 	{
         if(actPlayer)
         {
-            Casilla casilla = null;
-            casilla = (Casilla)( (Mission)GameObject.FindObjectOfType(typeof(Mission)) ).tablero[ actPlayer.playerCell ];
+            Casilla casilla = (Casilla)( (Mission)GameObject.FindObjectOfType(typeof(Mission)) ).tablero[ actPlayer.playerCell ];
 		
     		// A negative teleportTo means the cell sends the piece nowhere.
     		if( casilla.teleportTo >= 0)
@@ -684,8 +676,7 @@ public class GameController : MonoBehaviour
 
     public virtual void PlaySound(AudioClip sound)
     {
-        AudioSource _audioSource = null;
-        _audioSource = GetComponent<AudioSource>();
+        AudioSource _audioSource = GetComponent<AudioSource>();
         if ((null != _audioSource.clip && !_audioSource.clip.Equals(sound)) || !_audioSource.isPlaying )
         {
             _audioSource.clip = sound;
@@ -695,8 +686,7 @@ public class GameController : MonoBehaviour
 
     public virtual void StopSound()
     {
-        AudioSource _audioSource = null;
-        _audioSource = GetComponent<AudioSource>();
+        AudioSource _audioSource = GetComponent<AudioSource>();
         _audioSource.Stop();
     }
 

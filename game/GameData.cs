@@ -95,8 +95,7 @@ public class GameData : MonoBehaviour
 	
 	public int GetLastPlayerId()
 	{
-		int pId;
-		pId = -1;
+		int pId = -1;
 		for (var i = maxPlayers-1; i != -1; i--)
 		{
 			if (playerIds[i] != -1)

@@ -10,10 +10,9 @@ public class SceneLoadButton : MonoBehaviour
 	{
 		if (!isWorkging) 
 		{	
-			SpriteRenderer sr = null;
 			// Set once and never cleared, so repeated clicks request only one fade.
 			isWorkging = true;
-			sr = GetComponent<SpriteRenderer>();
+			SpriteRenderer sr = GetComponent<SpriteRenderer>();
 			if (null != sr)
 				sr.material.color = Color.gray;
 			GameObject.Find("Fader").GetComponent<sceneFade>().FadeAndLoad(1f,sceneToLoad);
