@@ -60,12 +60,12 @@ public class AudioFxSingleton : MonoBehaviour {
         SetEffect(clip, 1f);
     }
 
-    public void SetEffect(AudioClip clip,float volum) {
+    public void SetEffect(AudioClip clip,float volume) {
         // Uses the first channel that is not playing; if every channel is busy the effect is
         // dropped.
         for (int i = 0; i < aSources.Length; i++){
             if (aSources[i].isPlaying == false){
-                SetClip(i,clip,volum); break;
+                SetClip(i,clip,volume); break;
             }
         }       
     }

@@ -14,7 +14,7 @@ public class AudioLoopFxSingleton : MonoBehaviour {
     float[] aVolumes;
 	
 
-    bool[] isCoroutines;
+    bool[] isChannelOn;
 
     public bool isSound = true;
 	
@@ -46,7 +46,7 @@ public class AudioLoopFxSingleton : MonoBehaviour {
 			    aSources[index].volume=0;
                 // The flag lets a newer fade-out end this fade-in, and a newer fade-in end a
                 // pending fade-out, on the same channel.
-                isCoroutines[index] = true;
+                isChannelOn[index] = true;
                 StartCoroutine ("FadeInChannel", index);
 			}
 		}else{
@@ -63,7 +63,7 @@ public class AudioLoopFxSingleton : MonoBehaviour {
 
         if(index<GetNumberOfChannels()) {
             Debug.Log("Stop channel fx loop: " + index);
-            isCoroutines[index] = false;
+            isChannelOn[index] = false;
             StartCoroutine("FadeOutChannel", index);
         }else
         {
@@ -77,14 +77,14 @@ public class AudioLoopFxSingleton : MonoBehaviour {
         
         // Volume rises by one unit per second, so a target of 1 takes about one second and 0.5
         // about half a second.
-        while (isCoroutines[index]  && aSources[index].volume< aVolumes[index])
+        while (isChannelOn[index]  && aSources[index].volume< aVolumes[index])
         {
             aSources[index].volume+= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
         
         // Snaps to the exact target, unless a stop flipped the flag and its fade-out goes on from here.
-        if (isCoroutines[index])
+        if (isChannelOn[index])
             aSources[index].volume = aVolumes[index];
     }
 
@@ -93,12 +93,12 @@ public class AudioLoopFxSingleton : MonoBehaviour {
         
         // If SetClip runs again during the fade, the loop ends early and the new clip is left
         // playing.
-        while (!isCoroutines[index] && aSources[index].volume>0)
+        while (!isChannelOn[index] && aSources[index].volume>0)
         {
             aSources[index].volume -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        if (!isCoroutines[index]) {
+        if (!isChannelOn[index]) {
             aSources[index].clip = null;
             aSources[index].Stop();
         }
@@ -138,7 +138,7 @@ public class AudioLoopFxSingleton : MonoBehaviour {
         }
 		aSources=this.GetComponents<AudioSource>();
         aVolumes = new float[GetNumberOfChannels()];
-        isCoroutines = new bool[GetNumberOfChannels()];
+        isChannelOn = new bool[GetNumberOfChannels()];
 		
 		for (int i=0;i<GetNumberOfChannels();i++){
 			aSources[i].enabled=isSound;

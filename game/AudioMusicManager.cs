@@ -15,7 +15,7 @@ public class AudioMusicManager : MonoBehaviour {
 		}
 
         // Channels beyond the scene's clip list fade out.
-        for (int i = (0 + audioClips.Length); i < AudioMusicSingleton.Instance.GetNumberOfChannels(); i++) {
+        for (int i = audioClips.Length; i < AudioMusicSingleton.Instance.GetNumberOfChannels(); i++) {
             AudioMusicSingleton.Instance.StopChannel(i);
         }
         

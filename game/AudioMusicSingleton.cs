@@ -12,7 +12,7 @@ public class AudioMusicSingleton : MonoBehaviour {
 	AudioSource[] aSources;
 	
     float [] aVolumes;
-    bool [] isCoroutines;
+    bool [] isChannelOn;
     public bool isSound = true;
 	
 	public static AudioMusicSingleton Instance {
@@ -32,7 +32,7 @@ public class AudioMusicSingleton : MonoBehaviour {
 	}
 
 	public bool IsFadingOut(int index){
-		return !isCoroutines[index] && null != aSources[index].clip;
+		return !isChannelOn[index] && null != aSources[index].clip;
 	}
 	
 	
@@ -46,7 +46,7 @@ public class AudioMusicSingleton : MonoBehaviour {
 				aSources[index].volume=0;
 		      
                 
-                isCoroutines[index] = true;
+                isChannelOn[index] = true;
                 // The coroutine is started by name on this object, so it stops if this object is
                 // destroyed or disabled.
                 StartCoroutine ("FadeInChannel", index);
@@ -65,7 +65,7 @@ public class AudioMusicSingleton : MonoBehaviour {
 
         if(index<GetNumberOfChannels()) {
 
-            isCoroutines[index] = false;
+            isChannelOn[index] = false;
             StartCoroutine("FadeOutChannel", index);
         }else
         {
@@ -81,14 +81,14 @@ public class AudioMusicSingleton : MonoBehaviour {
     {
         aSources[index].Play();
         
-        while (isCoroutines[index]  && aSources[index].volume< aVolumes[index])
+        while (isChannelOn[index]  && aSources[index].volume< aVolumes[index])
         {
             aSources[index].volume+= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
         
         // Skipped after an early exit, so a fade-out starts from the volume reached.
-        if (isCoroutines[index])
+        if (isChannelOn[index])
             aSources[index].volume = aVolumes[index];
     }
 
@@ -97,12 +97,12 @@ public class AudioMusicSingleton : MonoBehaviour {
         
         // Fades down one unit per second; a SetClip during the fade ends the loop and keeps its
         // clip.
-        while (!isCoroutines[index] && aSources[index].volume>0)
+        while (!isChannelOn[index] && aSources[index].volume>0)
         {
             aSources[index].volume -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        if (!isCoroutines[index]) {
+        if (!isChannelOn[index]) {
             aSources[index].clip = null;
             aSources[index].Stop();
         }
@@ -135,7 +135,7 @@ public class AudioMusicSingleton : MonoBehaviour {
         }
 		aSources=this.GetComponents<AudioSource>();
         aVolumes = new float[GetNumberOfChannels()];
-        isCoroutines = new bool[GetNumberOfChannels()];
+        isChannelOn = new bool[GetNumberOfChannels()];
 		
 		for (int i=0;i<GetNumberOfChannels();i++){
 			aSources[i].enabled=isSound;
