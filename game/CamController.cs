@@ -6,7 +6,7 @@ public class CamController : MonoBehaviour {
 	public Transform target;
 	public float smoothTime = 0.3f;
 	float xVelocity = 0.5f;
-	float yVelocity;
+	float zVelocity;
 	float yOffSet;
 
 	public Vector2 camPosOffset = new Vector2(100,100);
@@ -40,7 +40,7 @@ public class CamController : MonoBehaviour {
 	private float zoom;
 	private Vector2 zoomMargins = new Vector2 (-1, 0);
 	private float zoomSpeed = 0.1f;
-	private float debugTotalZoom = 0;
+	private float totalZoom = 0;
 
 	Vector3 _initialPosition;
 	float _initialFingerDistance;
@@ -61,7 +61,7 @@ public class CamController : MonoBehaviour {
 			// The camera starts in free-pan mode, so following has to be switched on from outside.
 			mustFollow=false;
 			zoom = 0;
-			debugTotalZoom = 0;
+			totalZoom = 0;
 		}
 	}
 	
@@ -150,22 +150,22 @@ public class CamController : MonoBehaviour {
 
 			// Any zoom built up while panning is undone along the view direction before following
 			// starts again.
-			if(debugTotalZoom != 0)
-				transform.position-= debugTotalZoom * transform.forward;
+			if(totalZoom != 0)
+				transform.position-= totalZoom * transform.forward;
 			
-			debugTotalZoom = 0;
+			totalZoom = 0;
 			lastZoomMag = 0;
 			zoom = 0;
 
 			float posX = target.position.x + camPosOffset.x;
 			// The z target moves closer as the camera rises: at y = 0.3 it is target.z - 0.35, and
 			// at y = 0.8 it is target.z - 0.55.
-			float posY = target.position.z + -0.35f +-0.2f* (transform.position.y - 0.3f)/0.5f; 
+			float posZ = target.position.z + -0.35f +-0.2f* (transform.position.y - 0.3f)/0.5f; 
 
 			float smoothX = Mathf.SmoothDamp(transform.position.x, posX, ref xVelocity, smoothTime);
-			float smoothY = Mathf.SmoothDamp(transform.position.z, posY, ref yVelocity, smoothTime);
+			float smoothZ = Mathf.SmoothDamp(transform.position.z, posZ, ref zVelocity, smoothTime);
 
-			transform.position = new Vector3(transform.position.x, transform.position.y, smoothY);
+			transform.position = new Vector3(transform.position.x, transform.position.y, smoothZ);
 			transform.position = new Vector3(smoothX, transform.position.y, transform.position.z);
 		}
 

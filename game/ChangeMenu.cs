@@ -23,17 +23,17 @@ public class ChangeMenu : MonoBehaviour
     public void OnMouseDown()
     {
 
-        var enu = -1;
+        var sectionIndex = -1;
         switch (section)
         {
-            case Section.Unboxing: enu = UNBOXING;  break;
-            case Section.Options: enu = OPTIONS;  break;
-            case Section.Credits: enu = CREDITS;  break;
-            case Section.CharSelection: enu = CHAR_SELECTION;  break;
+            case Section.Unboxing: sectionIndex = UNBOXING;  break;
+            case Section.Options: sectionIndex = OPTIONS;  break;
+            case Section.Credits: sectionIndex = CREDITS;  break;
+            case Section.CharSelection: sectionIndex = CHAR_SELECTION;  break;
         }
         // SendMessage calls SetCurrentSection by name, so renaming that method breaks this with no
         // compile error.
-        menu.SendMessage("SetCurrentSection", enu);
+        menu.SendMessage("SetCurrentSection", sectionIndex);
     }
     
     

@@ -392,7 +392,7 @@ public class GameController : MonoBehaviour
         
         dataMover = GameObject.Find ("DataMover").GetComponent<DataMover>();
 
-        int _playerSkin1 = -1;
+        int playerSkin = -1;
         GameObject ob = null;
         // A stored GameRunning flag resumes the saved game: turn, player count, pieces and cells
         // come from DataMover instead of GameData.
@@ -405,9 +405,9 @@ public class GameController : MonoBehaviour
             for(int i = 0; i < players; i++)
             {
                 // The saved ids index both the ficha prefabs and the player ids in the players XML.
-                _playerSkin1 = dataMover.GetPlayerId(i);
-                ob = (GameObject)Instantiate( ficha[_playerSkin1], this.transform.position, this.transform.rotation );
-                ob.GetComponent<PlayerController>().playerName = getPlayerNameFromXML( _playerSkin1 );
+                playerSkin = dataMover.GetPlayerId(i);
+                ob = (GameObject)Instantiate( ficha[playerSkin], this.transform.position, this.transform.rotation );
+                ob.GetComponent<PlayerController>().playerName = getPlayerNameFromXML( playerSkin );
 
                 //Select who will the camera follow
 
@@ -432,11 +432,11 @@ public class GameController : MonoBehaviour
             
             for(int i = 0; i < players; i++)
             {   
-                _playerSkin1 = GameData.playerIds[i];
+                playerSkin = GameData.playerIds[i];
 
-                ob = (GameObject)Instantiate( ficha[_playerSkin1], this.transform.position, this.transform.rotation );
+                ob = (GameObject)Instantiate( ficha[playerSkin], this.transform.position, this.transform.rotation );
 
-                ob.GetComponent<PlayerController>().playerName = getPlayerNameFromXML( _playerSkin1 );
+                ob.GetComponent<PlayerController>().playerName = getPlayerNameFromXML( playerSkin );
                 
                 //Select who will the camera follow
                 

@@ -4,9 +4,9 @@ public class MapSelector : MonoBehaviour
 {
     private GameObject maps;
     /// <summary>
-    /// Not a position: x holds the right limit and y the left limit of the strip's x.
+    /// x holds the right limit and y the left limit of the strip's x.
     /// </summary>
-    private Vector2 selectedMapPosition = new Vector2(-3.981608f,-34.02204f);
+    private Vector2 stripLimits = new Vector2(-3.981608f,-34.02204f);
     private float moveSpeed = 10.0f;
     private bool clicked = false;
     private float clickTime = 0.0f;
@@ -37,9 +37,9 @@ public class MapSelector : MonoBehaviour
                 Vector3 pos;
                 if (xIs > xIn) { pos = maps.transform.position; pos.x = maps.transform.position.x + Time.deltaTime*moveSpeed; maps.transform.position = pos; }
                 if (xIs < xIn) { pos = maps.transform.position; pos.x = maps.transform.position.x - Time.deltaTime*moveSpeed; maps.transform.position = pos; }
-                // Clamps the strip between the two limits stored in selectedMapPosition.
-                if (maps.transform.position.x > selectedMapPosition.x) { pos = maps.transform.position; pos.x = selectedMapPosition.x; maps.transform.position = pos; }
-                else if (maps.transform.position.x < selectedMapPosition.y) { pos = maps.transform.position; pos.x = selectedMapPosition.y; maps.transform.position = pos; }
+                // Clamps the strip between the two limits stored in stripLimits.
+                if (maps.transform.position.x > stripLimits.x) { pos = maps.transform.position; pos.x = stripLimits.x; maps.transform.position = pos; }
+                else if (maps.transform.position.x < stripLimits.y) { pos = maps.transform.position; pos.x = stripLimits.y; maps.transform.position = pos; }
             }
             
         }

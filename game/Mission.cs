@@ -22,12 +22,12 @@ public class Mission : MonoBehaviour
 	
 	public void readXML()
 	{
-		var XmlDoc = new XmlDocument();
+		var xmlDoc = new XmlDocument();
 		// The resource name depends on the LangSuffix pref, so a language must be picked before
 		// this scene starts.
 		TextAsset ta = (TextAsset)Resources.Load("casillas_" + PlayerPrefs.GetString("LangSuffix"), typeof(TextAsset));
-		XmlDoc.LoadXml(ta.text);
-		var nlCasillas = XmlDoc.GetElementsByTagName("casilla");
+		xmlDoc.LoadXml(ta.text);
+		var nlCasillas = xmlDoc.GetElementsByTagName("casilla");
 		casAmount = nlCasillas.Count;
 		
 		

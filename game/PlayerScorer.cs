@@ -7,7 +7,7 @@ public class PlayerScorer : MonoBehaviour
 {
     public SpriteRenderer[] heads = new SpriteRenderer[6];
     public Sprite[] spriteSheet = new Sprite[16];
-    private int maxItms = 6;
+    private int maxItems = 6;
     private int totalPlayers = 16;
     
     public void Start()
@@ -22,7 +22,7 @@ public class PlayerScorer : MonoBehaviour
         // With fewer than six players the spare heads are hidden and only that many get filled.
         if (totalPlayers < 6)
         {
-            maxItms = totalPlayers;
+            maxItems = totalPlayers;
             for (var i = totalPlayers; i <= 5; i++)
             {
                 heads[i].enabled = false;
@@ -33,7 +33,7 @@ public class PlayerScorer : MonoBehaviour
     
     public void ChangeImages()
     {
-        for (int i = 0, j = GameObject.Find("DataMover").GetComponent<DataMover>().GetTurn(); i < maxItms; i++, j++)
+        for (int i = 0, j = GameObject.Find("DataMover").GetComponent<DataMover>().GetTurn(); i < maxItems; i++, j++)
         {
              // Wraps the turn index so the list goes round to player 0.
              if (j >= totalPlayers) j = 0;

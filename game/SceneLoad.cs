@@ -5,13 +5,13 @@ public class SceneLoadButton : MonoBehaviour
 {
 
 	public int sceneToLoad = 1;
-	private bool isWorkging = false;
+	private bool isWorking = false;
 	public virtual void OnMouseDown()
 	{
-		if (!isWorkging) 
+		if (!isWorking) 
 		{	
 			// Set once and never cleared, so repeated clicks request only one fade.
-			isWorkging = true;
+			isWorking = true;
 			SpriteRenderer sr = GetComponent<SpriteRenderer>();
 			if (null != sr)
 				sr.material.color = Color.gray;
@@ -24,7 +24,7 @@ public class SceneLoadUpdate : MonoBehaviour
 {
 
 	public int sceneToLoad = 1;
-	private bool isWorkging = false;
+	private bool isWorking = false;
 	public virtual void Update()
 	{
 		RaycastHit hit = new RaycastHit();
@@ -52,8 +52,8 @@ public class SceneLoadUpdate : MonoBehaviour
 	public virtual void DoIt()
 	{
 		// Set once and never cleared, so a held press requests only one fade.
-		if (isWorkging) return;
-		isWorkging = true;
+		if (isWorking) return;
+		isWorking = true;
 		// Undoes any pause left at time scale zero before fading.
 		Time.timeScale = 1;
 		GameObject.Find("Fader").GetComponent<sceneFade>().FadeAndLoad(1f,sceneToLoad);
