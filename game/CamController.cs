@@ -127,17 +127,17 @@ public class CamController : MonoBehaviour {
 						// The camera only pans once the pointer is more than moveMargin (30 px)
 						// from where the press started, at a fixed camSpeed per second rather than
 						// in proportion to the drag.
-						if(!(mouseInputActual.x <= mouseInputStart.x) && !(absMouseXDistance <= moveMargin)){
+						if(mouseInputActual.x > mouseInputStart.x && absMouseXDistance > moveMargin){
 							transform.position = new Vector3(transform.position.x - camSpeed*Time.deltaTime,transform.position.y,transform.position.z);
 						}
-						if(!(mouseInputActual.x >= mouseInputStart.x) && !(absMouseXDistance <= moveMargin)){
+						if(mouseInputActual.x < mouseInputStart.x && absMouseXDistance > moveMargin){
 							transform.position = new Vector3(transform.position.x + camSpeed*Time.deltaTime,transform.position.y,transform.position.z);
 						}
 
-						if(!(mouseInputActual.y <= mouseInputStart.y) && !(absMouseYDistance <= moveMargin)){
+						if(mouseInputActual.y > mouseInputStart.y && absMouseYDistance > moveMargin){
 							transform.position = new Vector3(transform.position.x, transform.position.y,transform.position.z-camSpeed*Time.deltaTime);
 						}
-						if(!(mouseInputActual.y >= mouseInputStart.y) && !(absMouseYDistance <= moveMargin)){
+						if(mouseInputActual.y < mouseInputStart.y && absMouseYDistance > moveMargin){
 							transform.position = new Vector3(transform.position.x,transform.position.y,transform.position.z+camSpeed*Time.deltaTime);
 						}
 
@@ -160,7 +160,7 @@ public class CamController : MonoBehaviour {
 			float posX = target.position.x + camPosOffset.x;
 			// The z target moves closer as the camera rises: at y = 0.3 it is target.z - 0.35, and
 			// at y = 0.8 it is target.z - 0.55.
-			float posZ = target.position.z + -0.35f +-0.2f* (transform.position.y - 0.3f)/0.5f; 
+			float posZ = target.position.z - 0.35f - 0.2f * (transform.position.y - 0.3f)/0.5f; 
 
 			float smoothX = Mathf.SmoothDamp(transform.position.x, posX, ref xVelocity, smoothTime);
 			float smoothZ = Mathf.SmoothDamp(transform.position.z, posZ, ref zVelocity, smoothTime);

@@ -98,7 +98,7 @@ public class GameController : MonoBehaviour
 	{
 		// True when the last ChangeStatus actually switched state; calling it with the current
 		// status makes this false.
-		return !(previousStatus == gameStatus);
+		return previousStatus != gameStatus;
 	}
 
     public virtual void SetWeather()
@@ -126,7 +126,7 @@ public class GameController : MonoBehaviour
 	{
 		// A roll is accepted only while waiting for input and once rollRespawn seconds have passed
 		// since the last state change.
-		if(gameStatus == 0 && !(statusTimer <= rollRespawn))
+		if(gameStatus == 0 && statusTimer > rollRespawn)
 		{
             isRolling = true;
             GameObject.FindGameObjectsWithTag("MainCamera")[0].GetComponent<CamController>().mustFollow = true;
@@ -216,7 +216,7 @@ public class GameController : MonoBehaviour
             else if(gameStatus == 1)
             {
                 // The dice spin for rollTime seconds before the result is taken.
-                if(!(statusTimer <= rollTime) && rolling > 0)
+                if(statusTimer > rollTime && rolling > 0)
                 {	
                     rolling = 0;
                     ChangeStatus(2);
@@ -255,7 +255,7 @@ public class GameController : MonoBehaviour
             }
             else if(gameStatus == 2)
             {
-                if( !( statusTimer <= 1.0f ) )
+                if( statusTimer > 1.0f )
                     ChangeStatus(3);
             }
             else if(gameStatus == 3)
@@ -271,19 +271,19 @@ public class GameController : MonoBehaviour
             {
                 PlaySound(pasosSound);
 
-                if( !( statusTimer <= 1.0f ) )
+                if( statusTimer > 1.0f )
                     ChangeStatus(5);
             }
             else if( gameStatus == 5)
             {
                 // The card stays until a click, and clicks within 1.2 s of it appearing are
                 // ignored.
-                if (Input.GetButtonDown("Fire1") && !( statusTimer <= 1.2f )  )
+                if (Input.GetButtonDown("Fire1") && statusTimer > 1.2f  )
                     ChangeStatus(6);
             }
             else if( gameStatus == 6 )
             {
-                if( !( statusTimer <= 1.2f ) )
+                if( statusTimer > 1.2f )
                 {
                     ChangePlayer();
                     // State 8 re-enables camera following and returns to state 0 after one second
