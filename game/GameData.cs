@@ -96,7 +96,7 @@ public class GameData : MonoBehaviour
 	public int GetLastPlayerId()
 	{
 		int pId = -1;
-		for (var i = maxPlayers-1; i != -1; i--)
+		for (var i = maxPlayers-1; i >= 0; i--)
 		{
 			if (playerIds[i] != -1)
 			{
